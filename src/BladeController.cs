@@ -44,7 +44,7 @@ public class BladeController : MonoBehaviour
         float normalizeX = 0;
         // Only touches in the bottom 20% of the screen drive the mower. At a height of 1920 this
         // means y below 384.
-        if (Input.touchCount > 0 && Input.GetTouch(0).position.y < (Screen.currentResolution.height * 0.2))
+        if (Input.touchCount > 0 && Input.GetTouch(0).position.y < (Screen.height * 0.2))
         {
             velocityMag += speed * normAccelRate * Time.fixedDeltaTime;
             // Maps touch x to +1 at the left edge, 0 at the centre and -1 at the right. For

@@ -13,6 +13,9 @@ class GrassGrower : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        // Clears the grass of an earlier run, which the scene keeps, so only one set stands.
+        while (grassParent.transform.childCount > 0)
+            DestroyImmediate(grassParent.transform.GetChild(0).gameObject);
 
         Bounds b = GetComponent<Collider>().bounds;
         int grassCount = Mathf.CeilToInt((b.size.x * b.size.z) / density);

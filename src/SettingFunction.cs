@@ -19,15 +19,13 @@ public class SettingFunction : MonoBehaviour {
 
 	public void IncrementValue(bool positiveValue)
 	{
-		// The minimum is checked before stepping, so a value less than one step above it can end
-		// below it.
 		if ((!positiveValue) && (currentValue <= minimumValue))
 			return;
         
 		if (positiveValue)
 			currentValue += incrementThresholds[0].y;
 		else
-			currentValue -= incrementThresholds[0].y;
+			currentValue = Mathf.Max(currentValue - incrementThresholds[0].y, minimumValue);
 
 		WriteOnTextBox ();
 	}

@@ -84,6 +84,7 @@ namespace UnityEngine
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return Clamp(value, 0, 1); }
+        public static float Max(float a, float b) { return Math.Max(a, b); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float Pow(float f, float p) { return MathF.Pow(f, p); }
         public static float Ceil(float f) { return MathF.Ceiling(f); }
@@ -137,6 +138,8 @@ namespace UnityEngine
             copy.transform.localScale = ((GameObject)original).transform.localScale;
             return copy;
         }
+
+        public static void DestroyImmediate(Object obj) { Engine.objects.Remove((GameObject)obj); }
     }
 
     public class GameObject : Object
@@ -183,6 +186,10 @@ namespace UnityEngine
         public Transform parent;
 
         public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
+
+        public int childCount { get { return Engine.objects.Count(g => g.transform.parent == this); } }
+
+        public Transform GetChild(int index) { return Engine.objects.Where(g => g.transform.parent == this).ElementAt(index).transform; }
 
         public void SetParent(Transform parent, bool worldPositionStays) { this.parent = parent; }
 
@@ -271,6 +278,7 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width { get { return currentResolution.width; } }
+        public static int height { get { return currentResolution.height; } }
         public static Resolution currentResolution = new Resolution { width = 1080, height = 1920 };
     }
 

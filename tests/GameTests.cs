@@ -125,6 +125,13 @@ public class GameTests
         Assert.Equal(100, grass.Length);
         Assert.All(grass, g => Assert.InRange(g.transform.localScale.x, 0.5f, 2.5f));
 
+        // A scene that keeps the grass of an earlier run gets one set, not two.
+        Engine.Load(1);
+        lawn = GameObject.Find("Lawn").transform;
+        new GameObject("Grass(Clone)").transform.SetParent(lawn, true);
+        Program.Run("wait 1");
+        Assert.Equal(100, Engine.objects.Count(g => g.transform.parent == lawn));
+
         Engine.Load(1);
         Get<Collider>("Plane").bounds = new Bounds(Vector3.zero, new Vector3(50, 0, 4));
         Program.Run("wait 1");
