@@ -130,7 +130,7 @@ public class GameTests
         lawn = GameObject.Find("Lawn").transform;
         new GameObject("Grass(Clone)").transform.SetParent(lawn, true);
         Program.Run("wait 1");
-        Assert.Equal(100, Engine.objects.Count(g => g.transform.parent == lawn));
+        Assert.Equal(100, lawn.childCount);
 
         Engine.Load(1);
         Get<Collider>("Plane").bounds = new Bounds(Vector3.zero, new Vector3(50, 0, 4));
