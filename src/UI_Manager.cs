@@ -39,10 +39,10 @@ public class UI_Manager : MonoBehaviour {
 
     }
 
-	IEnumerator DisplayUICoroutine(UIAnimScript annie)
+	IEnumerator DisplayUICoroutine(UIAnimScript animScript)
 	{
 		yield return null;
-        annie.BringInUI();
+        animScript.BringInUI();
 	}
 
     public void QuitGame()
