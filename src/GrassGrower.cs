@@ -30,8 +30,8 @@ class GrassGrower : MonoBehaviour
             for (int z = 0; z < countZ; z++)
             {
                 Vector3 r = b.min;
-                r.x += (float)x * d.x;
-                r.z += (float)z * d.z;
+                r.x += x * d.x;
+                r.z += z * d.z;
                 // Jitter of up to ±20% of a cell breaks up the grid.
                 r.x += Random.Range(-0.2f, 0.2f) * d.x;
                 r.z += Random.Range(-0.2f, 0.2f) * d.z;
