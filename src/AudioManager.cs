@@ -100,9 +100,7 @@ public class AudioManager : MonoBehaviour
 
     void UpdatePosition(EventInstance evnt, Vector3 newPosition)
     {
-        ATTRIBUTES_3D attr = UnityUtil.to3DAttributes(newPosition);
-
-        FMOD.Studio.UnityUtil.ERRCHECK(evnt.set3DAttributes(attr));
+        FMOD.Studio.UnityUtil.ERRCHECK(evnt.set3DAttributes(UnityUtil.to3DAttributes(newPosition)));
     }
 
     /// <summary>
