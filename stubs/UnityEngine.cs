@@ -270,16 +270,10 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return touches[index]; }
     }
 
-    public struct Resolution
-    {
-        public int width, height;
-    }
-
     public static class Screen
     {
-        public static int width { get { return currentResolution.width; } }
-        public static int height { get { return currentResolution.height; } }
-        public static Resolution currentResolution = new Resolution { width = 1080, height = 1920 };
+        public static int width = 1080;
+        public static int height = 1920;
     }
 
     public static class Time
