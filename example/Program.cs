@@ -155,7 +155,7 @@ public static class Program
             ParticleSystem particles = blade.grassParticles;
             r.AppendLine($"mower at {mower.transform.position} heading {mower.transform.forward}, cutting {(mower.cuttingEnabled ? "on" : "off")}, NavigationSlider {GameObject.Find("NavigationSlider").GetComponent<Slider>().value:0.##}");
             r.AppendLine($"blade {(blade.rotating ? "spinning" : "not spinning")}, heading {blade.transform.forward}, height {blade.transform.position.y:0.##}; grass particles {(particles.gameObject.activeSelf ? "on" : "off")}, rate {particles.emissionRate}");
-            r.AppendLine($"grass objects {Engine.objects.Count(g => g.transform.parent != null)}, toggle icon {GameObject.Find("ToggleBlades").GetComponent<Image>().sprite?.name ?? "none"}");
+            r.AppendLine($"grass objects {GameObject.Find("Lawn").transform.childCount}, toggle icon {GameObject.Find("ToggleBlades").GetComponent<Image>().sprite?.name ?? "none"}");
             r.AppendLine($"Timer {GameObject.Find("Timer").GetComponent<Text>().text}, Level {GameObject.Find("Level").GetComponent<Text>().text}");
             foreach (UIAnimScript panel in Engine.objects.Select(g => g.GetComponent<UIAnimScript>()).Where(p => p != null))
                 r.AppendLine(panel.gameObject.name + ": " + string.Join(", ", panel.animatedObjects.Select(e => e.objectToMove.gameObject.name + " " + e.objectToMove.anchoredPosition)));
